@@ -8,6 +8,103 @@ namespace ConfigCSharpDemo
 {
     public partial class ConfigCSharpDemo : System.Windows.Forms.Form
     {
+        private bool m_bInitSDK = false;
+        private Int32 m_lUserID = -1;
+        private uint iLastErr = 0;
+        private string strErr;
+        private int i = 0;
+        private System.Threading.Thread myThread;//批量设置线程
+        private CHCNetSDK.NET_DVR_NETCFG_V30 m_struNetCfg;
+        private CHCNetSDK.NET_DVR_COMPRESSIONCFG_V30 m_struCompressCfg;
+        private CHCNetSDK.NET_DVR_SADPINFO_LIST m_sadpcfg;
+
+        public ConfigCSharpDemo()
+        {
+            InitializeComponent();
+            m_struNetCfg.struEtherNet = new CHCNetSDK.NET_DVR_ETHERNET[CHCNetSDK.MAX_ETHERNET];
+            m_sadpcfg.struSadpInfo = new CHCNetSDK.NET_DVR_SADPINFO[CHCNetSDK.MAX_SADP_NUM];
+            m_bInitSDK = CHCNetSDK.NET_DVR_Init();
+            if (m_bInitSDK == false)
+            {
+                MessageBox.Show("NET_DVR_Init error!");
+            }
+        }
+
+        private void btnLogin_Click(object sender, EventArgs e)
+        {
+            if (m_lUserID < 0)
+            {
+                CHCNetSDK.NET_DVR_DEVICEINFO_V30 DeviceInfo = new CHCNetSDK.NET_DVR_DEVICEINFO_V30();
+                m_lUserID = CHCNetSDK.NET_DVR_Login_V30(IPtextBox.Text, 8000, textBoxUserName.Text, textBoxPassword.Text, ref DeviceInfo);
+                if (m_lUserID < 0)
+                {
+                    iLastErr = CHCNetSDK.NET_DVR_GetLastError();
+                    listView2.Items.Add(new ListViewItem(IPtextBox.Text + "登录失败, error code= " + iLastErr));
+                }
+                else
+                {
+                    listView2.Items.Add(new ListViewItem(IPtextBox.Text + "登录成功"));
+                    btnLogin.Text = "注销设备 Logout";
+                }
+            }
+            else if (CHCNetSDK.NET_DVR_Logout(m_lUserID))
+            {
+                ParameterClear();
+                btnLogin.Text = "登录设备 Login";
+                listView2.Items.Add(new ListViewItem(IPtextBox.Text + "已经注销"));
+                m_lUserID = -1;
+            }
+            listView2.EnsureVisible(listView2.Items.Count - 1);//适应文本字符串大小
+        }
+
+        /// <summary>
+        /// 清除从设备读取的码流参数
+        /// </summary>
+        private void ParameterClear()
+        {
+            comboBox_BMFS.Text = "";
+            comboBox_MLSX.Text = "";
+            comboBox_FBL.Text = "";
+            textBoxFBL_W.Text = "";
+            textBoxFBL_H.Text = "";
+            comboBox_ZL.Text = "";
+            textBox_IZJG.Text = "";
+            comboBox_MLLX.Text = "";
+            comboBox_TXZL.Text = "";
+            comboBox_BMFZD.Text = "";
+        }
+
+        /// <summary>
+        /// 批量设置：逐行登录表中的摄像机，修改地址后注销
+        /// </summary>
+        public void IPC_SET_Function()
+        {
+            CheckForIllegalCrossThreadCalls = false;
+            foreach (ListViewItem row in listView1.Items)
+            {
+                CHCNetSDK.NET_DVR_DEVICEINFO_V30 DeviceInfo = new CHCNetSDK.NET_DVR_DEVICEINFO_V30();
+                m_lUserID = CHCNetSDK.NET_DVR_Login_V30(row.SubItems[1].Text, 8000, row.SubItems[2].Text, row.SubItems[3].Text, ref DeviceInfo);
+                if (m_lUserID < 0)
+                {
+                    iLastErr = CHCNetSDK.NET_DVR_GetLastError();
+                    listView2.Items.Add(new ListViewItem(row.SubItems[1].Text + "登录失败, error code= " + iLastErr)).BackColor = Color.Red;
+                }
+                else
+                {
+                    Set_tarIP(row.SubItems[1].Text, row.SubItems[6].Text, row.SubItems[7].Text, row.SubItems[8].Text);
+                    CHCNetSDK.NET_DVR_Logout(m_lUserID);
+                    m_lUserID = -1;
+                }
+                listView2.EnsureVisible(listView2.Items.Count - 1);//适应文本字符串大小
+            }
+        }
+
+        private void button_KSSZ_Click(object sender, EventArgs e)
+        {
+            myThread = new System.Threading.Thread(new System.Threading.ThreadStart(IPC_SET_Function));
+            myThread.Start();
+        }
+
         /// <summary>
         /// Changes the address only when a target is given, it differs from the current address
         /// after trimming, and a login handle exists (m_lUserID &gt;= 0). Otherwise it does nothing
@@ -515,8 +612,10 @@ namespace ConfigCSharpDemo
 
         private void button27_Click(object sender, EventArgs e)
         {
-            System.Threading.Thread myThread = new System.Threading.Thread(new System.Threading.ThreadStart(IPC_SET_Function));
-            myThread.Abort();
+            if (myThread != null)
+            {
+                myThread.Abort();
+            }
         }
 
         private void panel9_Paint(object sender, PaintEventArgs e)
