@@ -82,20 +82,24 @@ namespace ConfigCSharpDemo
             CheckForIllegalCrossThreadCalls = false;
             foreach (ListViewItem row in listView1.Items)
             {
-                CHCNetSDK.NET_DVR_DEVICEINFO_V30 DeviceInfo = new CHCNetSDK.NET_DVR_DEVICEINFO_V30();
-                m_lUserID = CHCNetSDK.NET_DVR_Login_V30(row.SubItems[1].Text, 8000, row.SubItems[2].Text, row.SubItems[3].Text, ref DeviceInfo);
-                if (m_lUserID < 0)
+                // 每行在界面线程上执行：Mono下从工作线程滚动listView2会卡死；停止在两行之间生效
+                Invoke(new MethodInvoker(delegate
                 {
-                    iLastErr = CHCNetSDK.NET_DVR_GetLastError();
-                    listView2.Items.Add(new ListViewItem(row.SubItems[1].Text + "登录失败, error code= " + iLastErr)).BackColor = Color.Red;
-                }
-                else
-                {
-                    Set_tarIP(row.SubItems[1].Text, row.SubItems[6].Text, row.SubItems[7].Text, row.SubItems[8].Text);
-                    CHCNetSDK.NET_DVR_Logout(m_lUserID);
-                    m_lUserID = -1;
-                }
-                listView2.EnsureVisible(listView2.Items.Count - 1);//适应文本字符串大小
+                    CHCNetSDK.NET_DVR_DEVICEINFO_V30 DeviceInfo = new CHCNetSDK.NET_DVR_DEVICEINFO_V30();
+                    m_lUserID = CHCNetSDK.NET_DVR_Login_V30(row.SubItems[1].Text, 8000, row.SubItems[2].Text, row.SubItems[3].Text, ref DeviceInfo);
+                    if (m_lUserID < 0)
+                    {
+                        iLastErr = CHCNetSDK.NET_DVR_GetLastError();
+                        listView2.Items.Add(new ListViewItem(row.SubItems[1].Text + "登录失败, error code= " + iLastErr)).BackColor = Color.Red;
+                    }
+                    else
+                    {
+                        Set_tarIP(row.SubItems[1].Text, row.SubItems[6].Text, row.SubItems[7].Text, row.SubItems[8].Text);
+                        CHCNetSDK.NET_DVR_Logout(m_lUserID);
+                        m_lUserID = -1;
+                    }
+                    listView2.EnsureVisible(listView2.Items.Count - 1);//适应文本字符串大小
+                }));
             }
         }
 

@@ -289,15 +289,14 @@ namespace ConfigCSharpDemo.Tests
         [Fact]
         public void SadpInformationIsPrintedOrItsErrorLogged()
         {
-            Click("button24");
-            Assert.Equal("获取IPC参数错误, error code= " + CHCNetSDK.NET_DVR_USER_NOT_LOGIN, Log().Last().Text);
-
-            Login("127.0.0.64", "admin", "abc12345");
             StringWriter console = new StringWriter();
             Console.SetOut(console);
             Click("button24");
+            Login("127.0.0.64", "admin", "abc12345");
+            Click("button24");
             Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-            Assert.Equal("SN20260001\nV5.5.0\n127.0.0.64\n127.0.0.53\n127.0.0.1\n", console.ToString().Replace("\r", ""));
+            Assert.Equal("获取IPC参数错误, error code= " + CHCNetSDK.NET_DVR_USER_NOT_LOGIN, Log()[0].Text);
+            Assert.Equal("\n\n\n\n\nSN20260001\nV5.5.0\n127.0.0.64\n127.0.0.53\n127.0.0.1\n", console.ToString().Replace("\r", ""));
         }
 
         [Fact]
