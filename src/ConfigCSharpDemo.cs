@@ -127,12 +127,14 @@ namespace ConfigCSharpDemo
                 // The fresh read keeps every field not edited below as the device has it.
                 if(!CHCNetSDK.NET_DVR_GetDVRConfig(m_lUserID, CHCNetSDK.NET_DVR_GET_NETCFG_V30, -1, ptrNetcfg, (uint)dwSize, ref dwReturned))
                  {
-                    // When the read fails, execution still continues. The edits below are then
-                    // applied to whatever m_struNetCfg held before and written back.
+                    // When the read fails, nothing is written: m_struNetCfg does not hold this
+                    // device's settings, so writing it back would overwrite them.
                     iLastErr = CHCNetSDK.NET_DVR_GetLastError();
                     strErr = "获取网络参数失败(请先登录）, error code= " + iLastErr;
                     listView2.Items.Add(new ListViewItem(strErr));
                     listView2.EnsureVisible(listView2.Items.Count - 1);//适应文本字符串大小
+                    Marshal.FreeHGlobal(ptrNetcfg);
+                    return;
                  }
                 else
                 {
@@ -259,11 +261,12 @@ namespace ConfigCSharpDemo
                 // Channel 1 is requested, so only the first channel's main stream is read.
                 if(!CHCNetSDK.NET_DVR_GetDVRConfig(m_lUserID, CHCNetSDK.NET_DVR_GET_COMPRESSCFG_V30, 1, ptrCompresscfg, (uint)dwSize, ref dwReturned))
                 {
-                    // On failure the error box is shown, but the fields below are still filled
-                    // from the previous contents of m_struCompressCfg.
+                    // On failure the error box is shown and the fields keep what they hold.
                     iLastErr = CHCNetSDK.NET_DVR_GetLastError();
                     strErr = "NET_DVR_GET_DEVICECFG_V40 failed, error code= " + iLastErr;
                     System.Windows.Forms.MessageBox.Show(strErr);
+                    Marshal.FreeHGlobal(ptrCompresscfg);
+                    return;
                 }
                 else
                 {
@@ -472,7 +475,15 @@ namespace ConfigCSharpDemo
             string wSource;
             // Reads the file written by button_SCMB_Click, so the template must have been
             // generated first.
-            wSource = System.IO.File.ReadAllText(Application.StartupPath + "\\IPC_ISAPI_模板.xml");
+            try
+            {
+                wSource = System.IO.File.ReadAllText(Application.StartupPath + "\\IPC_ISAPI_模板.xml");
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                System.Windows.Forms.MessageBox.Show("请先生成模板");
+                return;
+            }
             Clipboard.SetDataObject(wSource);
         }
 
@@ -586,12 +597,14 @@ namespace ConfigCSharpDemo
             // Waits the number of milliseconds typed in textBox2 for the page to load before
             // typing the user name and password. Int32.Parse throws if the box is not a number.
             System.Threading.Thread.Sleep(Int32.Parse(textBox2.Text));
-            System.Windows.Forms.SendKeys.Send(textBoxUserName.Text);
+            // SendKeys reads + ^ % ~ ( ) { } [ ] as key codes, so each is sent in braces to be
+            // typed as it is.
+            System.Windows.Forms.SendKeys.Send(System.Text.RegularExpressions.Regex.Replace(textBoxUserName.Text, "[+^%~(){}\\[\\]]", "{$0}"));
             // The tab moves focus from the user name field to the password field before the
             // password is typed.
             System.Windows.Forms.SendKeys.SendWait("{TAB}");
             System.Threading.Thread.Sleep(500);
-            System.Windows.Forms.SendKeys.Send(textBoxPassword.Text);
+            System.Windows.Forms.SendKeys.Send(System.Text.RegularExpressions.Regex.Replace(textBoxPassword.Text, "[+^%~(){}\\[\\]]", "{$0}"));
             System.Windows.Forms.SendKeys.SendWait("{ENTER}");
         }
 
@@ -652,19 +665,27 @@ namespace ConfigCSharpDemo
             CheckForIllegalCrossThreadCalls=false; 
             System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
             // Send blocks until a reply arrives or it times out, which is why this runs off the UI
-            // thread.
-            if (ping.Send(IPtextBox.Text).Status.ToString() == "Success")
+            // thread. It throws for a host name that cannot be resolved, which counts as offline.
+            try
             {
-                label77.ForeColor = Color.LightSeaGreen;
-                label77.Text = "设备在线";
+                if (ping.Send(IPtextBox.Text).Status.ToString() == "Success")
+                {
+                    label77.ForeColor = Color.LightSeaGreen;
+                    label77.Text = "设备在线";
+                }
+                else
+                {
+                    label77.ForeColor = Color.Red;
+                    label77.Text = "设备不在线";
+                }
+
+                Console.WriteLine(ping.Send(IPtextBox.Text).Status);
             }
-            else
+            catch (Exception)
             {
                 label77.ForeColor = Color.Red;
                 label77.Text = "设备不在线";
             }
-
-            Console.WriteLine(ping.Send(IPtextBox.Text).Status);
         }
 
         private void button21_Click(object sender, EventArgs e)

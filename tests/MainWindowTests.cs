@@ -237,6 +237,11 @@ namespace ConfigCSharpDemo.Tests
             Assert.Equal(-1, Get<int>("m_lUserID"));
             Login("127.0.0.74", "admin", "abc12345");
             Assert.True(Get<int>("m_lUserID") >= 0);
+
+            // the reboot ends the handle: the next read fails and nothing is written
+            form.Set_tarIP("127.0.0.74", "127.0.0.75", "255.0.0.0", "127.0.0.1");
+            form.Set_tarIP("127.0.0.75", "127.0.0.76", "255.0.0.0", "127.0.0.1");
+            Assert.Equal("获取网络参数失败(请先登录）, error code= " + CHCNetSDK.NET_DVR_USER_NOT_LOGIN, Log().Last().Text);
         }
 
         [Fact]
@@ -261,6 +266,12 @@ namespace ConfigCSharpDemo.Tests
             Click("button20");
             WaitFor(() => Text("label77") != "");
             Assert.Equal("设备在线", Text("label77"));
+
+            Set("IPtextBox", "127.0.0..1");
+            Set("label77", "");
+            Click("button20");
+            WaitFor(() => Text("label77") != "");
+            Assert.Equal("设备不在线", Text("label77"));
         }
 
         [Fact]
