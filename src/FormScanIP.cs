@@ -28,24 +28,32 @@ namespace ConfigCSharpDemo
         /// </summary>
         public void ScanIP()
         {
-            CheckForIllegalCrossThreadCalls = false;
+            // 控件都在界面线程上更新（Invoke）：Mono下从工作线程改控件会卡住；
+            // 扫描中关闭窗口时Invoke抛出InvalidOperationException，扫描随之结束
             IPAddress address;
-            if (!IPAddress.TryParse(form1_CIP, out address))
+            try
             {
-                label1.Text = "IP地址无效，未扫描";
-                return;
-            }
-            string net = form1_CIP.Substring(0, form1_CIP.LastIndexOf(".") + 1);
-            Ping ping = new Ping();
-            for (int n = 1; n <= 254; n++)
-            {
-                label1.Text = "正在扫描 " + net + n;
-                if (ping.Send(net + n, 200).Status == IPStatus.Success)
+                if (!IPAddress.TryParse(form1_CIP, out address))
                 {
-                    listBox1.Items.Add(net + n);
+                    Invoke(new MethodInvoker(delegate { label1.Text = "IP地址无效，未扫描"; }));
+                    return;
                 }
+                string net = form1_CIP.Substring(0, form1_CIP.LastIndexOf(".") + 1);
+                Ping ping = new Ping();
+                for (int n = 1; n <= 254; n++)
+                {
+                    string ip = net + n;
+                    Invoke(new MethodInvoker(delegate { label1.Text = "正在扫描 " + ip; }));
+                    if (ping.Send(ip, 200).Status == IPStatus.Success)
+                    {
+                        Invoke(new MethodInvoker(delegate { listBox1.Items.Add(ip); }));
+                    }
+                }
+                Invoke(new MethodInvoker(delegate { label1.Text = "扫描结束，在线 " + listBox1.Items.Count + " 个"; }));
             }
-            label1.Text = "扫描结束，在线 " + listBox1.Items.Count + " 个";
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void listBox1_DoubleClick(object sender, EventArgs e)
