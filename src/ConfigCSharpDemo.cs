@@ -370,8 +370,7 @@ namespace ConfigCSharpDemo
         /// </summary>
         private void button_SCMB_Click(object sender, EventArgs e)
         {
-            string filename;
-            filename = Application.StartupPath + "\\IPC_ISAPI_模板.xml";
+            string filename = Application.StartupPath + "\\IPC_ISAPI_模板.xml";
             // Overwrites the template file in the program folder on every click, writing it as
             // UTF-8.
             System.Xml.XmlTextWriter textWriter = new System.Xml.XmlTextWriter(filename, System.Text.Encoding.UTF8);
@@ -489,9 +488,7 @@ namespace ConfigCSharpDemo
 
         private void button_COPYCMD_Click(object sender, EventArgs e)
         {
-            string waddress;
-            waddress = "PUT /ISAPI/Streaming/channels/1";
-            Clipboard.SetDataObject(waddress);
+            Clipboard.SetDataObject("PUT /ISAPI/Streaming/channels/1");
         }
 
         private void comboBox_FBL_SelectedValueChanged(object sender, EventArgs e)
@@ -569,8 +566,7 @@ namespace ConfigCSharpDemo
             // current row count plus one.
             ListViewItem item = new ListViewItem();
             item.ImageIndex = i;
-            int k = listView1.Items.Count; k++;
-            item.Text = k.ToString();
+            item.Text = (listView1.Items.Count + 1).ToString();
             item.SubItems.Add(s);
             item.SubItems.Add(textBoxUserName.Text);
             item.SubItems.Add(textBoxPassword.Text);
