@@ -664,7 +664,7 @@ namespace ConfigCSharpDemo
             // thread. It throws for a host name that cannot be resolved, which counts as offline.
             try
             {
-                if (ping.Send(IPtextBox.Text).Status.ToString() == "Success")
+                if (ping.Send(IPtextBox.Text).Status == System.Net.NetworkInformation.IPStatus.Success)
                 {
                     label77.ForeColor = Color.LightSeaGreen;
                     label77.Text = "设备在线";
@@ -734,9 +734,9 @@ namespace ConfigCSharpDemo
 
             Console.WriteLine(m_sadpcfg.struSadpInfo[0].chSerialNo);
             Console.WriteLine(m_sadpcfg.struSadpInfo[0].chSoftwareVersion);
-            Console.WriteLine(m_sadpcfg.struSadpInfo[0].struIP.sIpV4.ToCharArray());
-            Console.WriteLine(m_sadpcfg.struSadpInfo[0].struDnsServer1IpAddr.sIpV4.ToCharArray());
-            Console.WriteLine(m_sadpcfg.struSadpInfo[0].struGatewayIpAddr.sIpV4.ToCharArray());
+            Console.WriteLine(m_sadpcfg.struSadpInfo[0].struIP.sIpV4);
+            Console.WriteLine(m_sadpcfg.struSadpInfo[0].struDnsServer1IpAddr.sIpV4);
+            Console.WriteLine(m_sadpcfg.struSadpInfo[0].struGatewayIpAddr.sIpV4);
         }
 
         private void textBox2_TextChanged(object sender, EventArgs e)
